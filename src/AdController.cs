@@ -89,9 +89,9 @@ public class AdController : MonoBehaviour {
   [Sirenix.OdinInspector.ReadOnly]
   [SerializeField] private bool _customAdInitialized;
 
-  private string _aesKey = "YOUR_AES_KEY";
-  private string _aesIvBase64 = "YOUR_AES_IV_BASE64";
-  private string _feedBaseUrl = "http://ads.theadconsole.com/?p=u&d=";
+  [SerializeField] private string _aesKey = "YOUR_AES_KEY";
+  [SerializeField] private string _aesIvBase64 = "YOUR_AES_IV_BASE64";
+  [SerializeField] private string _feedBaseUrl = "http://ads.theadconsole.com/?p=u&d=";
 
   private AdText _adText;
 

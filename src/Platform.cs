@@ -30,6 +30,7 @@ public class Platform : MonoBehaviour
     {
         _spawnLikelihood = _baseSpawnLikelihood * Mathf.Pow(_spawnLikelihoodIncrement, SaveGameController.Instance.SaveGameData.Score / _spawnLikelihoodIncrementFrequency);
         _obstaclePrefabArrayLength = _obstaclePrefabArray.Length;
+        _coinFormationPrefabArrayLength = _coinFormationPrefabArray.Length;
     }
 
     private void Start()
@@ -49,6 +50,7 @@ public class Platform : MonoBehaviour
             _numberOfChancesToInstantiateACoinFormation = 0;
         }
         PopulateWithObstacles();
+        PopulateWithCoins();
     }
 
     private void PopulateWithObstacles()

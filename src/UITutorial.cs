@@ -73,7 +73,7 @@ public class UITutorial : MonoBehaviour {
   }
 
   public void DisplayTutorial() {
-    if (!_displayTutorial) {
+    if (!_displayTutorial || !SaveGameController.Instance.SaveGameData.TutorialOn) {
       _playerController.StartGame();
       return;
     }
