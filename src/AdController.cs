@@ -558,7 +558,7 @@ public class AdController : MonoBehaviour {
     www.Dispose();
 
     if (_admobBannerAd) {
-      HideBanner();
+      DisplayBanner();
     }
 
     if (_admobInterstitialAd) {
