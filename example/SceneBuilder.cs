@@ -50,7 +50,7 @@ public static class SceneBuilder
         GameObject camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         camera.transform.position = new Vector3(0, 0, -10);
         Set(Add<FollowPlayer>(camera), "_horizontalLerpSpeed", 10f, "_verticalLerpSpeed", 2f);
-        GameObject shredder = Child("Shredder", camera, new Vector3(-10, 0, 10));
+        GameObject shredder = Child("Shredder", camera, new Vector3(-12, 0, 10));
         Trigger(shredder, new Vector2(1, 40));
         Add<Shredder>(shredder);
         GameObject fall = Child("FallTrigger", camera, new Vector3(0, -8, 10));
@@ -65,7 +65,7 @@ public static class SceneBuilder
         startingPlatform.transform.localScale = new Vector3(24, 1, 1);
         startingPlatform.AddComponent<BoxCollider2D>();
         startingPlatform.AddComponent<SpriteRenderer>().sprite = BlankSprite("Platform");
-        Set(Add<PlatformManager>(platformManager), "_maxGapInHeight", 1f, "_maxDropInHeight", 1.5f, "_maxWidth", 6f, "_minWidth", 3f,
+        Set(Add<PlatformManager>(platformManager), "_maxGapInHeight", 1f, "_maxDropInHeight", 1.5f, "_maxWidth", 8f, "_minWidth", 4f,
             "_platformPrefab", platform, "_minXDistanceBetweenPlatforms", 1f, "_maxTotalDistanceBetweenPlatforms", 3.5f,
             "_numberOfPlatforms", 5f, "_platformWidth", 1f, "_platformHeight", 1f);
 
@@ -143,10 +143,10 @@ public static class SceneBuilder
         GameObject platform = new GameObject("Platform") { tag = "Platform" };
         platform.AddComponent<BoxCollider2D>();
         platform.AddComponent<SpriteRenderer>().sprite = BlankSprite("Platform");
-        Set(Add<Platform>(platform), "_obstaclePrefabArray", new[] { lowObstacle, highObstacle }, "_minimumDistanceBetweenObstacles", 3f,
+        Set(Add<Platform>(platform), "_obstaclePrefabArray", new[] { lowObstacle, highObstacle }, "_minimumDistanceBetweenObstacles", 2f,
             "_baseSpawnLikelihood", 0.35f, "_spawnLikelihoodIncrement", 1.05f, "_spawnLikelihoodIncrementFrequency", 100f,
             "_spawnRandomOffSetMax", 1f, "_coinFormationPrefabArray", new[] { coinFormation }, "_coinSpawnLikelihood", 0.6f,
-            "_minimumDistanceBetweenCoinFormations", 2.5f);
+            "_minimumDistanceBetweenCoinFormations", 1.5f);
         return platform;
     }
 

@@ -304,14 +304,14 @@ namespace UnityEngine
             foreach (Object target in _destroyQueue.ToList())
             {
                 var component = target as Component;
-                if (component != null && !(component is Transform))
+                if ((object)component != null && !(component is Transform))
                 {
                     component.gameObject._components.Remove(component);
                     MarkDestroyed(component);
                 }
                 else
                 {
-                    GameObject gameObject = component != null ? component.gameObject : (GameObject)target;
+                    GameObject gameObject = (object)component != null ? component.gameObject : (GameObject)target;
                     gameObject.transform.Detach();
                     MarkDestroyed(gameObject);
                 }
@@ -327,7 +327,7 @@ namespace UnityEngine
         {
             target._destroyed = true;
             var gameObject = target as GameObject;
-            if (gameObject == null)
+            if ((object)gameObject == null)
             {
                 return;
             }

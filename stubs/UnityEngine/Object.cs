@@ -165,7 +165,7 @@ namespace UnityEngine
         private static object MapValue(object value, Dictionary<Object, Object> map)
         {
             var reference = value as Object;
-            if (reference != null)
+            if ((object)reference != null)
             {
                 Object mapped;
                 return map.TryGetValue(reference, out mapped) ? mapped : reference;
