@@ -30,9 +30,7 @@ namespace DG.Tweening
     public enum RotateMode
     {
         Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        FastBeyond360
     }
 
     public abstract class Tween
@@ -300,10 +298,6 @@ namespace DG.Tweening
                 if (mode == RotateMode.Fast)
                 {
                     end = start + new Vector3(Shortest(start.x, endValue.x), Shortest(start.y, endValue.y), Shortest(start.z, endValue.z));
-                }
-                else if (mode != RotateMode.FastBeyond360)
-                {
-                    end = start + endValue;
                 }
                 return t => target.rotation = Quaternion.Euler(Vector3.LerpUnclamped(start, end, t));
             });

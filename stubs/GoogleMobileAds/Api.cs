@@ -20,16 +20,7 @@ namespace GoogleMobileAds.Api
 
     public sealed class AdSize
     {
-        private AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-
-        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public sealed class AdRequest
@@ -45,13 +36,10 @@ namespace GoogleMobileAds.Api
 
     public sealed class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public sealed class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public static class MobileAds
@@ -65,142 +53,106 @@ namespace GoogleMobileAds.Api
     // Loading as the ad network would answer, a frame later: offline fails, otherwise loads.
     internal static class AdNetwork
     {
-        public static void Load(string kind, string adUnitId, Action loaded, Action<string> failed)
+        public static void Load(string ad, Action loaded, Action failed)
         {
             EngineHost.Schedule(() =>
             {
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {
-                    Debug.Log(kind + " " + adUnitId + ": failed to load (no network)");
-                    failed("Network Error");
+                    Debug.Log(ad + ": failed to load (no network)");
+                    failed();
                 }
                 else
                 {
-                    Debug.Log(kind + " " + adUnitId + ": loaded");
+                    Debug.Log(ad + ": loaded");
                     loaded();
                 }
             }, 1);
         }
 
-        public static void Raise(EventHandler<EventArgs> handler, object sender)
+        public static void Raise<T>(EventHandler<T> handler, object sender, T args) where T : EventArgs
         {
             if (handler != null)
             {
-                handler(sender, EventArgs.Empty);
+                handler(sender, args);
             }
         }
     }
 
     public sealed class BannerView
     {
-        private readonly string _adUnitId;
+        private readonly string _name;
         private bool _loaded;
         private bool _hidden;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            _adUnitId = adUnitId;
+            _name = "BannerView " + adUnitId;
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request)
         {
-            AdNetwork.Load("BannerView", _adUnitId, () =>
+            AdNetwork.Load(_name, () =>
             {
                 _loaded = true;
-                AdNetwork.Raise(OnAdLoaded, this);
-                ShowIfLoaded();
-            }, message =>
-            {
-                if (OnAdFailedToLoad != null)
-                {
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = message });
-                }
-            });
+                Show(!_hidden);
+            }, () => { });
         }
 
         public void Show()
         {
-            _hidden = false;
-            ShowIfLoaded();
+            Show(true);
         }
 
         public void Hide()
         {
             _hidden = true;
-            Debug.Log("BannerView " + _adUnitId + ": hidden");
+            Debug.Log(_name + ": hidden");
         }
 
-        // What a tap on the banner does.
-        public void Click()
+        private void Show(bool show)
         {
-            AdNetwork.Raise(OnAdOpening, this);
-            AdNetwork.Raise(OnAdClosed, this);
-        }
-
-        private void ShowIfLoaded()
-        {
-            if (_loaded && !_hidden)
+            _hidden = !show;
+            if (_loaded && show)
             {
-                Debug.Log("BannerView " + _adUnitId + ": showing");
+                Debug.Log(_name + ": showing");
             }
         }
     }
 
     public sealed class InterstitialAd
     {
-        private readonly string _adUnitId;
+        private readonly string _name;
         private bool _loaded;
 
         public InterstitialAd(string adUnitId)
         {
-            _adUnitId = adUnitId;
+            _name = "InterstitialAd " + adUnitId;
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public bool IsLoaded()
-        {
-            return _loaded;
-        }
-
         public void LoadAd(AdRequest request)
         {
-            AdNetwork.Load("InterstitialAd", _adUnitId, () =>
-            {
-                _loaded = true;
-                AdNetwork.Raise(OnAdLoaded, this);
-            }, message =>
-            {
-                if (OnAdFailedToLoad != null)
-                {
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = message });
-                }
-            });
+            AdNetwork.Load(_name, () => _loaded = true, () => { });
         }
 
         public void Show()
         {
             if (!_loaded)
             {
-                Debug.Log("InterstitialAd " + _adUnitId + ": not loaded");
+                Debug.Log(_name + ": not loaded");
                 return;
             }
             _loaded = false;
-            Debug.Log("InterstitialAd " + _adUnitId + ": showing");
-            AdNetwork.Raise(OnAdOpening, this);
+            Debug.Log(_name + ": showing");
             EngineHost.Schedule(() =>
             {
-                Debug.Log("InterstitialAd " + _adUnitId + ": closed");
-                AdNetwork.Raise(OnAdClosed, this);
+                Debug.Log(_name + ": closed");
+                AdNetwork.Raise(OnAdClosed, this, EventArgs.Empty);
             }, 1);
         }
     }
@@ -208,7 +160,7 @@ namespace GoogleMobileAds.Api
     public sealed class RewardBasedVideoAd
     {
         private static RewardBasedVideoAd _instance;
-        private string _adUnitId;
+        private string _name;
         private bool _loaded;
 
         static RewardBasedVideoAd()
@@ -225,58 +177,35 @@ namespace GoogleMobileAds.Api
             get { return _instance ?? (_instance = new RewardBasedVideoAd()); }
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public bool IsLoaded()
-        {
-            return _loaded;
-        }
-
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            _adUnitId = adUnitId;
-            AdNetwork.Load("RewardBasedVideoAd", adUnitId, () =>
-            {
-                _loaded = true;
-                AdNetwork.Raise(OnAdLoaded, this);
-            }, message =>
-            {
-                if (OnAdFailedToLoad != null)
-                {
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = message });
-                }
-            });
+            _name = "RewardBasedVideoAd " + adUnitId;
+            AdNetwork.Load(_name, () => _loaded = true, () => AdNetwork.Raise(OnAdFailedToLoad, this, new AdFailedToLoadEventArgs()));
         }
 
         public void Show()
         {
             if (!_loaded)
             {
-                Debug.Log("RewardBasedVideoAd " + _adUnitId + ": not loaded");
+                Debug.Log(_name + ": not loaded");
                 return;
             }
             _loaded = false;
-            Debug.Log("RewardBasedVideoAd " + _adUnitId + ": playing");
-            AdNetwork.Raise(OnAdOpening, this);
-            AdNetwork.Raise(OnAdStarted, this);
+            Debug.Log(_name + ": playing");
             EngineHost.Schedule(() =>
             {
-                Debug.Log("RewardBasedVideoAd " + _adUnitId + ": watched to the end");
-                if (OnAdRewarded != null)
-                {
-                    OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
-                }
+                Debug.Log(_name + ": watched to the end");
+                AdNetwork.Raise(OnAdRewarded, this, new Reward());
             }, 1);
             EngineHost.Schedule(() =>
             {
-                Debug.Log("RewardBasedVideoAd " + _adUnitId + ": closed");
-                AdNetwork.Raise(OnAdClosed, this);
+                Debug.Log(_name + ": closed");
+                AdNetwork.Raise(OnAdClosed, this, EventArgs.Empty);
             }, 2);
         }
     }

@@ -5,18 +5,12 @@ namespace Sirenix.OdinInspector
 {
     public enum TitleAlignments
     {
-        Left,
-        Centered,
-        Right,
-        Split
+        Left
     }
 
     public enum ButtonSizes
     {
-        Small = 0,
-        Medium = 22,
-        Large = 31,
-        Gigantic = 62
+        Small
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]

@@ -96,9 +96,6 @@ namespace UnityEngine.UI
         [NonSerialized] private SliderEvent _onValueChanged = new SliderEvent();
         private float _value;
 
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-
         public SliderEvent onValueChanged
         {
             get { return _onValueChanged; }
@@ -109,11 +106,10 @@ namespace UnityEngine.UI
             get { return _value; }
             set
             {
-                float clamped = Mathf.Clamp(value, minValue, maxValue);
-                if (_value != clamped)
+                if (_value != value)
                 {
-                    _value = clamped;
-                    _onValueChanged.Invoke(clamped);
+                    _value = value;
+                    _onValueChanged.Invoke(value);
                 }
             }
         }

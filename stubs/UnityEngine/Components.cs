@@ -18,7 +18,6 @@ namespace UnityEngine
             }
         }
 
-        public float orthographicSize { get; set; } = 5f;
         public RenderTexture targetTexture { get; set; }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)
@@ -76,21 +75,17 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = texture.name };
+            return new Sprite { name = texture.name };
         }
     }
 
     public sealed class AudioClip : Object
     {
-        public float length { get; private set; }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name };
         }
     }
 
@@ -99,17 +94,10 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             Debug.Log(string.Format("AudioSource {0}: play {1} at volume {2:0.##}{3}", name, clip == null ? "nothing" : clip.name, volume, loop ? " (loop)" : ""));
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip)

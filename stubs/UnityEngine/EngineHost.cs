@@ -269,11 +269,6 @@ namespace UnityEngine
             _invokes.RemoveAll(i => i.Owner == owner && i.Method == method);
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Any(i => i.Owner == owner && i.Method == method);
-        }
-
         private static void RunInvokes()
         {
             foreach (PendingInvoke invoke in _invokes.ToList())

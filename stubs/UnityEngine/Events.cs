@@ -16,11 +16,6 @@ namespace UnityEngine.Events
             _listeners.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
         // An exception in a listener is logged, as the event system does, and the others still run.
         internal static void Guard(System.Action call)
         {

@@ -68,11 +68,6 @@ namespace UnityEngine
             // One scene is ever loaded at a time: nothing to keep across loads.
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);

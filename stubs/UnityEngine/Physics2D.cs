@@ -13,12 +13,6 @@ namespace UnityEngine
         Static
     }
 
-    public enum ForceMode2D
-    {
-        Force,
-        Impulse
-    }
-
     public sealed class Rigidbody2D : Component
     {
         [NonSerialized] internal Vector2 _pendingForce;
@@ -28,17 +22,10 @@ namespace UnityEngine
         public float gravityScale { get; set; } = 1f;
         public RigidbodyType2D bodyType { get; set; }
 
-        // Force: the velocity changes by force / mass over the next step; Impulse: at once.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        // The velocity changes by force / mass over the next step.
+        public void AddForce(Vector2 force)
         {
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += force / mass;
-            }
-            else
-            {
-                _pendingForce += force;
-            }
+            _pendingForce += force;
         }
     }
 
@@ -69,7 +56,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
 
         internal override Vector2 Size
         {
@@ -80,16 +67,10 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
 
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider.attachedRigidbody; }
         }
     }
 
@@ -100,7 +81,7 @@ namespace UnityEngine
         private static HashSet<Tuple<Collider2D, Collider2D>> _contacts = new HashSet<Tuple<Collider2D, Collider2D>>();
         private static HashSet<Tuple<Collider2D, Collider2D>> _triggers = new HashSet<Tuple<Collider2D, Collider2D>>();
 
-        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        public static Vector2 gravity { get; } = new Vector2(0, -9.81f);
 
         internal static void Reset()
         {
@@ -220,8 +201,8 @@ namespace UnityEngine
 
         private static void Notify(string message, Collider2D a, Collider2D b, bool collision)
         {
-            EngineHost.SendToAll(a.gameObject, message, collision ? (object)new Collision2D { collider = b, otherCollider = a } : b);
-            EngineHost.SendToAll(b.gameObject, message, collision ? (object)new Collision2D { collider = a, otherCollider = b } : a);
+            EngineHost.SendToAll(a.gameObject, message, collision ? (object)new Collision2D { collider = b } : b);
+            EngineHost.SendToAll(b.gameObject, message, collision ? (object)new Collision2D { collider = a } : a);
         }
     }
 }

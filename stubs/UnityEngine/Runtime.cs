@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get { return (float)_unscaledTime; } }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)_unscaledTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float step)
@@ -40,24 +39,12 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Escape = 27,
-        Space = 32
-    }
-
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Escape = 27
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -102,7 +89,7 @@ namespace UnityEngine
         // The host's part: a finger on the screen at a pixel position, held for some seconds.
         public static void SimulateTouch(Vector2 position, float seconds)
         {
-            _touches.Add(new HeldTouch { Touch = new Touch { fingerId = _touches.Count, position = position }, Remaining = seconds });
+            _touches.Add(new HeldTouch { Touch = new Touch { position = position }, Remaining = seconds });
         }
 
         internal static void BeginFrame()
@@ -117,7 +104,6 @@ namespace UnityEngine
             foreach (HeldTouch touch in _touches)
             {
                 touch.Remaining -= Time.unscaledDeltaTime;
-                touch.Touch.phase = TouchPhase.Stationary;
             }
             _touches.RemoveAll(t => t.Remaining <= 0);
             _down.Clear();
@@ -141,12 +127,9 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public enum NetworkReachability
@@ -211,11 +194,6 @@ namespace UnityEngine
             Application.RaiseLog(Convert.ToString(message), "", LogType.Log);
         }
 
-        public static void LogWarning(object message)
-        {
-            Application.RaiseLog(Convert.ToString(message), "", LogType.Warning);
-        }
-
         public static void LogError(object message)
         {
             Application.RaiseLog(Convert.ToString(message), "", LogType.Error);
@@ -265,7 +243,7 @@ namespace UnityEngine
     }
 
     // Android's Java objects: each call is logged; a call that returns an object returns a new stand-in.
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string _className;
 
@@ -317,10 +295,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return _className;
-        }
-
-        public void Dispose()
-        {
         }
     }
 

@@ -35,11 +35,6 @@ namespace UnityEngine
             ContractResolver = new UnityFieldsResolver()
         };
 
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
         public static string ToJson(object obj, bool prettyPrint)
         {
             return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, _settings);
@@ -55,7 +50,6 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 error = "Cannot resolve destination host";
@@ -82,7 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
         public string text { get; private set; }
         public string error { get; private set; }
 
