@@ -127,6 +127,7 @@ public static class SceneBuilder
         player.AddComponent<Animator>();
         GameObject scoreMultiplier = Ui("ScoreMultiplier", canvas);
         scoreMultiplier.AddComponent<TextMeshProUGUI>();
+        Set(Add<TransformPositionAnimator>(scoreMultiplier), "_animationPosition", new Vector2(0, 10), "_animateOnStart", true);
         Set(Add<PlayerController>(player), "_baseMoveSpeed", 6f, "_standardJumpForce", 900f, "_slideRotationSpeed", 0.25f,
             "_incrementMoveSpeed", 1.1f, "_incrementMoveSpeedFrequency", 100f, "_maxMoveSpeed", 12f,
             "_runBoxCollider2D", run, "_slideBoxCollider2D", slide, "_trailRendererPrefabArray", trails,
@@ -199,7 +200,7 @@ public static class SceneBuilder
         Set(Add<TransformScaleAnimator>(UiButton("Play", mainMenu, uiController.UIGame)), "_animationScale", new Vector2(1.1f, 1.1f), "_animateOnStart", true);
         UiButton("Options", mainMenu, uiController.UIOptions);
         UiButton("Credits", mainMenu, uiController.UICredits);
-        Set(Add<TransformPositionAnimator>(UiButton("Shop", mainMenu, uiController.UIShop)), "_animationPosition", new Vector2(0, 10), "_animateOnStart", true);
+        UiButton("Shop", mainMenu, uiController.UIShop);
         UiButton("MoreGames", mainMenu, uiController.UICrossPromotion);
 
         GameObject game = UiScreen<UIGame>("UIGame", canvas);

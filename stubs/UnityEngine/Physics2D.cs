@@ -77,6 +77,8 @@ namespace UnityEngine
     public static class Physics2D
     {
         private const float ContactTolerance = 0.01f;
+        private const float MaxStepMove = 2f;
+        private const float MaxSubstepMove = 0.25f;
 
         private static HashSet<Tuple<Collider2D, Collider2D>> _contacts = new HashSet<Tuple<Collider2D, Collider2D>>();
         private static HashSet<Tuple<Collider2D, Collider2D>> _triggers = new HashSet<Tuple<Collider2D, Collider2D>>();
@@ -109,14 +111,28 @@ namespace UnityEngine
                 }
                 body.velocity += (gravity * body.gravityScale + body._pendingForce / body.mass) * step;
                 body._pendingForce = Vector2.zero;
-                body.transform.position += (Vector3)(body.velocity * step);
-                foreach (Collider2D own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
+                List<Collider2D> own = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body).ToList();
+                List<Collider2D> solid = colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body).ToList();
+                // As Box2D, a body moves at most MaxStepMove a step; continuous detection moves it in short
+                // substeps, so it cannot pass through a collider.
+                float move = (float)Math.Sqrt(body.velocity.x * body.velocity.x + body.velocity.y * body.velocity.y) * step;
+                if (move > MaxStepMove)
                 {
-                    foreach (Collider2D other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body))
+                    body.velocity *= MaxStepMove / move;
+                    move = MaxStepMove;
+                }
+                int substeps = Math.Max(1, (int)Math.Ceiling(move / MaxSubstepMove));
+                for (int substep = 0; substep < substeps; substep++)
+                {
+                    body.transform.position += (Vector3)(body.velocity * (step / substeps));
+                    foreach (Collider2D collider in own)
                     {
-                        if (PushOut(body, own, other))
+                        foreach (Collider2D other in solid)
                         {
-                            contacts.Add(Tuple.Create(own, other));
+                            if (PushOut(body, collider, other))
+                            {
+                                contacts.Add(Tuple.Create(collider, other));
+                            }
                         }
                     }
                 }
