@@ -178,6 +178,8 @@ public class MenuJobTests : GameTest
     {
         Save.Coin = 300;
         Save.HighScore = 80;
+        Save.SkinsOwnedBoolArray[1] = true;
+        Save.CurrentSkin = SaveGameData.Skin.Red;
         Do("click Options", "click ResetGame");
         Assert.Contains("ConfirmTitle: Reset Game", Log);
 
@@ -187,6 +189,9 @@ public class MenuJobTests : GameTest
         Assert.Equal(0, SavedFile.Coin);
         Assert.Equal(0, SavedFile.HighScore);
         Assert.Equal("0", Named<TextMeshProUGUI>("CoinText").text);
+        Do("wait 1");
+        Assert.Equal(0.2f, Find<PlayerController>().GetComponent<SpriteRenderer>().color.r);
+        Assert.False(SavedFile.SkinsOwnedBoolArray[1]);
     }
 
     [Fact]
