@@ -108,11 +108,6 @@ namespace UnityEngine
         {
             return new Quaternion { _euler = new Vector3(Mathf.Repeat(euler.x, 360), Mathf.Repeat(euler.y, 360), Mathf.Repeat(euler.z, 360)) };
         }
-
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return Euler(new Vector3(x, y, z));
-        }
     }
 
     public struct Color
