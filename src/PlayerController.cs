@@ -321,11 +321,11 @@ public class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    if (_touchEnabled && touchPositionViewportXFloat > 0.5f && _slide == false)
+                    if (_touchEnabled && touchPositionViewportXFloat > 0.5f && _jump == false)
                     {
                         StartJump();
                     }
-                    else if (_touchEnabled && touchPositionViewportXFloat < 0.5f && touchPositionViewportYFloat < 0.9f && _jump == false)
+                    else if (_touchEnabled && touchPositionViewportXFloat < 0.5f && touchPositionViewportYFloat < 0.9f && _slide == false)
                     {
                         StartSlide();
                     }

@@ -142,7 +142,7 @@ public class RunTests : GameTest
         Assert.False(Named<Button>("JumpLeft") != null);
 
         Do("touch 0.2 0.5 0.2");
-        Assert.True(Logged("play Slide"));
+        Assert.Equal(1, Log.Count(l => l.Contains("play Slide")));
         Assert.False(Logged("play Jump"));
     }
 
