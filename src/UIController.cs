@@ -455,8 +455,7 @@ public class UIController : MonoBehaviour
         {
             if (_uiPause.PauseEnabled) // Only show UIPause for games that allow pausing.
             {
-                _uiPause.Display(true); // Display the UIPause UI (display the UI Background).
-                AudioController.Instance.PlayButtonClickSoundEffect(); // Fake out the click sound effect; the UIPause sound effect will be called in the next call.
+                _playerController.PauseGame(); // Pause as the pause button does; UIPause plays the click sound effect.
             }
         }
         else if (_activeUI == UIType.MainMenu)

@@ -145,6 +145,17 @@ public class MenuJobTests : GameTest
     }
 
     [Fact]
+    public void BackKeyPauseStopsTouchAndResumeKeepsOneTrail()
+    {
+        StartRun();
+        Do("key escape", "touch 0.2 0.5 0.1");
+        Assert.False(Logged("play Jump"));
+
+        Do("click Resume", "wait 3.2");
+        Assert.Single(Find<PlayerController>().transform.Cast<Transform>(), child => child.name.StartsWith("Trail"));
+    }
+
+    [Fact]
     public void OptionsApplyAndAreSavedOnLeaving()
     {
         Do("click Options", "set MusicVolume 0.4", "set EffectsVolume 0.6", "click Vibrate", "click Tutorial");
