@@ -216,8 +216,7 @@ public static class SceneBuilder
             "_vibrateToggle", UiToggle("Vibrate", options, uiOptions.SwitchVibrate),
             "_tutorialToggle", UiToggle("Tutorial", options, uiOptions.SwitchTutorial),
             "_leftHandedToggle", UiToggle("LeftHanded", options, uiOptions.SwitchLeftHanded));
-        // Asks to confirm, and a second later puts the shop (skin, trail) back in step with the save.
-        UiButton("ResetGame", options, uiOptions.ConfirmResetGame).GetComponent<Button>().onClick.AddListener(() => UnityEngine.Object.FindObjectOfType<UIShop>().ResetShop());
+        UiButton("ResetGame", options, uiOptions.ConfirmResetGame);
         UiButton("OptionsBack", options, uiController.UIHide);
 
         GameObject credits = UiScreen<UICredits>("UICredits", canvas);

@@ -18,6 +18,7 @@ public class UIConfirm : MonoBehaviour
 
     private UIController _uiController;
     private UIOptions _uiOptions;
+    private UIShop _uiShop;
     private PlayerController _playerController;
     private UIAnimator _uiAnimator; // Used to display or hide the UI game object.
 
@@ -48,6 +49,7 @@ public class UIConfirm : MonoBehaviour
 
         _uiController = FindObjectOfType<UIController>();
         _uiOptions = FindObjectOfType<UIOptions>();
+        _uiShop = FindObjectOfType<UIShop>();
         _playerController = FindObjectOfType<PlayerController>();
         _uiAnimator = GetComponent<UIAnimator>();
     }
@@ -102,6 +104,7 @@ public class UIConfirm : MonoBehaviour
             SaveGameController.Instance.SaveGameData.ResetGame(); // Reset the game's data.
             SaveGameController.Instance.SaveGame(); // Save the game.
             _uiOptions.UpdateGameUI(); // Update the options UI since the reset was triggered via options.
+            _uiShop.ResetShop(); // Update the shop (skin and trail) to the reset data.
         }
         else if (_confirm == ConfirmType.RewardBasedVideoAd)
         {

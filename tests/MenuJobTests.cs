@@ -191,7 +191,7 @@ public class MenuJobTests : GameTest
         Save.HighScore = 80;
         Save.SkinsOwnedBoolArray[1] = true;
         Save.CurrentSkin = SaveGameData.Skin.Red;
-        Do("click Options", "click ResetGame");
+        Do("click Options", "click ResetGame", "wait 1.5");
         Assert.Contains("ConfirmTitle: Reset Game", Log);
 
         Do("click ConfirmYes");
@@ -203,6 +203,8 @@ public class MenuJobTests : GameTest
         Do("wait 1");
         Assert.Equal(0.2f, Find<PlayerController>().GetComponent<SpriteRenderer>().color.r);
         Assert.False(SavedFile.SkinsOwnedBoolArray[1]);
+        StartRun();
+        Assert.Equal("Trail Green(Clone)", Find<PlayerController>().transform.GetChild(0).name);
     }
 
     [Fact]
