@@ -161,7 +161,7 @@ public static class SceneBuilder
 
     private static GameObject BuildCoinFormation(GameObject sparkle)
     {
-        GameObject formation = new GameObject("CoinFormation");
+        GameObject formation = new GameObject("CoinFormation") { tag = "Obstacle" };
         for (int i = 0; i < 3; i++)
         {
             GameObject coin = Child("Coin", formation, new Vector3(i * 0.8f, 0, 0));

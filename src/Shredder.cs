@@ -16,7 +16,7 @@ public class Shredder : MonoBehaviour
         GameObject gameObject = other.gameObject;
         if (gameObject.CompareTag("Platform"))
         {
-            Destroy(gameObject);
+            gameObject.GetComponent<Platform>().DestroyPlatform();
         }
     }
 }

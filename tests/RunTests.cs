@@ -194,4 +194,22 @@ public class RunTests : GameTest
         Assert.Equal(1, Save.Coin);
         Assert.False(player.OnFire);
     }
+
+    [Fact]
+    public void UntouchedFormationEndsTheStreakWhenItsPlatformIsShredded()
+    {
+        StartRun();
+        PlayerController player = Find<PlayerController>();
+        player.SuccessfulCoinCollection();
+        player.SuccessfulCoinCollection();
+        player.SuccessfulCoinCollection();
+
+        CoinFormation coins = UnityEngine.Object.FindObjectsOfType<CoinFormation>().First(f => f.transform.position.x > player.xPosition + 3);
+        coins.transform.parent.position = Camera.main.transform.position + new Vector3(-12, 0, 10);
+        Do("wait 0.1");
+
+        Assert.True(coins == null);
+        Assert.Equal(0, Save.Coin);
+        Assert.False(player.OnFire);
+    }
 }
