@@ -254,6 +254,9 @@ public class AdController : MonoBehaviour {
 
   private string GetQueryStringParameter() {
     int appId = _androidAdsapphireId;
+#if UNITY_IPHONE
+    appId = _iOSAdsapphireId;
+#endif
 
     string queryString = appId + "|" + Application.productName.ToLower() +
       "|" + Network.player.ipAddress + "|" +
@@ -331,6 +334,7 @@ public class AdController : MonoBehaviour {
   }
 
   private void HandleInterstitialClosed(object sender, EventArgs args) {
+    _interstitialAd.Destroy();
     RequestInterstitial();
   }
 
@@ -523,10 +527,16 @@ public class AdController : MonoBehaviour {
     yield return www;
 
     if (www.error == null) {
-      AdText adText = JsonUtility.FromJson<AdText>(www.text);
+      AdText adText = null;
+      try {
+        adText = JsonUtility.FromJson<AdText>(www.text);
+      }
+      catch (ArgumentException) {
+        // A malformed feed falls back to admob below.
+      }
       _adText = adText;
 
-      if (adText.keyword != null && adText.destUrl != null && IsWebUrl(adText.destUrl)) {
+      if (adText != null && adText.keyword != null && adText.destUrl != null && IsWebUrl(adText.destUrl)) {
         _customAdInitialized = true;
 
         _bannerAdvertismentText.text = adText.keyword;

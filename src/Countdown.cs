@@ -44,6 +44,7 @@ public class Countdown : MonoBehaviour
         _uiPause.SetPause(true);
         _playerController.EnableTrailRenderer();
         _playerController.EnableTouch();
+        yield return new WaitForSecondsRealtime(1);
         Destroy(gameObject);
     }
 }

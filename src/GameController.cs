@@ -125,7 +125,9 @@ public class GameController : MonoBehaviour
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         camera.targetTexture = null;
         RenderTexture.active = null;
+        Destroy(renderTexture);
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
         string filePath = Path.Combine(Application.persistentDataPath, "Screenshot.png");
         File.WriteAllBytes(filePath, bytes);
     }
@@ -149,7 +151,7 @@ public class GameController : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), sharingMessage + additionalMessage);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("startActivity", intentObject);

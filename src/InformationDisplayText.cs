@@ -47,7 +47,7 @@ public class InformationDisplayText : MonoBehaviour
             sequence.Append(_informationDisplayRectTransform.DOScale(Vector3.one, _animationDuration));
             sequence.Append(_informationDisplayRectTransform.DOScale(Vector3.zero, _animationDuration));
             sequence.SetEase(_animationEase).SetLoops(1).SetUpdate(true);
-            Invoke(nameof(PrepareToAnimate), 0);
+            Invoke(nameof(PrepareToAnimate), _animationDuration * 2);
         }
     }
 

@@ -192,7 +192,7 @@ public class PlayerController : MonoBehaviour
     private void OnCollisionExit2D(Collision2D other)
     {
         GameObject gameObject = other.gameObject;
-        if (gameObject.CompareTag("Floor"))
+        if (gameObject.CompareTag("Floor") || gameObject.CompareTag("Platform"))
         {
             _onFloor = false;
         }
@@ -407,6 +407,7 @@ public class PlayerController : MonoBehaviour
                 _animator.ResetTrigger("Slide");
                 _animator.SetTrigger("Run");
                 _runBoxCollider2D.enabled = true;
+                _slideBoxCollider2D.enabled = false;
                 transform.DORotate(Vector3.zero, _slideRotationSpeed).SetUpdate(true);
             }
             else

@@ -49,7 +49,7 @@ public class TransformPositionAnimator : MonoBehaviour
 
 
     // Self
-    private Vector2 _sourcePosition;
+    private Vector3 _sourcePosition;
 
     private bool _animating;
 
@@ -128,7 +128,7 @@ public class TransformPositionAnimator : MonoBehaviour
         {
             if (_positionType == PositionType.FromCurrentPosition)
             {
-                Vector2 newTargetPosition = _sourcePosition;
+                Vector3 newTargetPosition = _sourcePosition;
                 newTargetPosition.x += _animationPosition.x;
                 newTargetPosition.y += _animationPosition.y;
 
@@ -152,7 +152,7 @@ public class TransformPositionAnimator : MonoBehaviour
         {
             if (_positionType == PositionType.FromCurrentPosition)
             {
-                Vector2 newTargetPosition = _sourcePosition;
+                Vector3 newTargetPosition = _sourcePosition;
                 newTargetPosition.x += _animationPosition.x;
                 newTargetPosition.y += _animationPosition.y;
 

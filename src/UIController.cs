@@ -340,7 +340,7 @@ public class UIController : MonoBehaviour
         }
         else if (_activeUI == UIType.Options)
         {
-            _uiRateGame.Display(true); // Display the UIRateGame UI (display the UI Background).
+            _uiCrossPromotion.Display(true); // Display the UICrossPromotion UI (display the UI Background).
         }
         else if (_activeUI == UIType.Credits)
         {

@@ -96,8 +96,6 @@ public class UICredits : MonoBehaviour
 
     private void DisplayWebpage(string url)
     {
-        AudioController.Instance.PlayButtonClickSoundEffect();
-
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor
             || Application.platform == RuntimePlatform.IPhonePlayer)
         {

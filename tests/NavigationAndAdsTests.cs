@@ -42,6 +42,9 @@ public class NavigationAndAdsTests : GameTest
         Assert.Equal(new[] { "Application.OpenURL: https://play.google.com/store/apps/details?id=com.examplestudio." + id },
             Log.Where(l => l.StartsWith("Application.OpenURL")));
         AssertScreens(MainMenu, Display);
+
+        Do("click Options", "call UI UICrossPromotion");
+        AssertScreens(CrossPromotion, Options, Display);
     }
 
     [Fact]
@@ -186,6 +189,16 @@ public class NavigationAndAdsTests : GameTest
         Assert.True(Logged("Analytics.CustomEvent: CustomInterstitialAdClicked"));
         Assert.Equal(2, Log.Count(l => l == "Application.OpenURL: https://www.example.com/block-drop"));
         Assert.False(Logged("InterstitialAd ca-app-pub"));
+    }
+
+    [Theory]
+    [InlineData("")]
+    [InlineData("not json")]
+    public void AnEmptyOrMalformedFeedFallsBackToAdMob(string body)
+    {
+        Launch(feedUrl: "http://127.0.0.1:" + StartAdFeed(body) + "/?p=u&d=");
+        Do("wait 0.2");
+        Assert.True(Logged("BannerView ca-app-pub-3940256099942544/6300978111: showing"));
     }
 
     // Plays past five games' worth of the counter, then goes home from pause: the prompt shows.

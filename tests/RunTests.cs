@@ -131,6 +131,9 @@ public class RunTests : GameTest
         Assert.True(Logged("play Slide"));
         Assert.Equal("Slide", player.GetComponent<Animator>().CurrentTrigger);
         Assert.False(player.gameObject.GetComponents<BoxCollider2D>()[0].enabled);
+
+        Do("wait 0.5");
+        Assert.Equal(new[] { true, false }, player.gameObject.GetComponents<BoxCollider2D>().Select(c => c.enabled));
     }
 
     [Fact]
@@ -186,6 +189,14 @@ public class RunTests : GameTest
         player.SuccessfulCoinCollection();
         player.SuccessfulCoinCollection();
         Assert.True(player.OnFire);
+        TextMeshProUGUI information = Named<TextMeshProUGUI>("InformationDisplayText");
+        Color baseColor = information.color;
+        Do("wait 0.1");
+        player.SuccessfulCoinCollection();
+        Assert.Equal(baseColor, information.color);
+        Do("wait 0.7");
+        player.SuccessfulCoinCollection();
+        Assert.NotEqual(baseColor, information.color);
 
         CoinFormation coins = UnityEngine.Object.FindObjectsOfType<CoinFormation>().First(f => f.transform.position.x > player.xPosition + 3);
         coins.transform.GetChild(0).position = player.transform.position + new Vector3(0.5f, 0, 0);

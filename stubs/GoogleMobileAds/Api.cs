@@ -155,6 +155,12 @@ namespace GoogleMobileAds.Api
                 AdNetwork.Raise(OnAdClosed, this, EventArgs.Empty);
             }, 1);
         }
+
+        public void Destroy()
+        {
+            _loaded = false;
+            Debug.Log(_name + ": destroyed");
+        }
     }
 
     public sealed class RewardBasedVideoAd

@@ -304,6 +304,10 @@ namespace UnityEngine
                     component.gameObject._components.Remove(component);
                     MarkDestroyed(component);
                 }
+                else if (target is Texture)
+                {
+                    MarkDestroyed(target);
+                }
                 else
                 {
                     GameObject gameObject = (object)component != null ? component.gameObject : (GameObject)target;

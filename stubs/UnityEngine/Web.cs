@@ -40,9 +40,17 @@ namespace UnityEngine
             return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, _settings);
         }
 
+        // Malformed JSON throws ArgumentException, as Unity's does.
         public static T FromJson<T>(string json)
         {
-            return JsonConvert.DeserializeObject<T>(json, _settings);
+            try
+            {
+                return JsonConvert.DeserializeObject<T>(json, _settings);
+            }
+            catch (JsonException exception)
+            {
+                throw new ArgumentException("JSON parse error: " + exception.Message, exception);
+            }
         }
     }
 
