@@ -46,8 +46,7 @@ public class InformationDisplayText : MonoBehaviour
             Sequence sequence = DOTween.Sequence();
             sequence.Append(_informationDisplayRectTransform.DOScale(Vector3.one, _animationDuration));
             sequence.Append(_informationDisplayRectTransform.DOScale(Vector3.zero, _animationDuration));
-            sequence.SetEase(_animationEase).SetLoops(1).SetUpdate(true);
-            Invoke(nameof(PrepareToAnimate), _animationDuration * 2);
+            sequence.SetEase(_animationEase).SetLoops(1).SetUpdate(true).OnComplete(PrepareToAnimate);
         }
     }
 
