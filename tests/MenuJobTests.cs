@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 to 12: death and respawn, game over, pause, options, shop, reward video.
+// Death and respawn, game over, pause, options, shop, reward video.
 public class MenuJobTests : GameTest
 {
     private SaveGameData SavedFile

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using static UIController.UIType;
 
-// Jobs 13 to 17: credits links, cross-promotion, rate game, the back button and the confirm kinds, ads.
+// Credits links, cross-promotion, rate game, the back button and the confirm kinds, ads.
 public class NavigationAndAdsTests : GameTest
 {
     private const string StoreUrl = "https://play.google.com/store/apps/details?id=com.examplestudio.runner";

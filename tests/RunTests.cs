@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 6: launch, tamper detection, a run, the tutorial, jump and slide, coins.
+// Launch, tamper detection, a run, the tutorial, jump and slide, coins.
 public class RunTests : GameTest
 {
     [Fact]

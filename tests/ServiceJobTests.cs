@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 18 to 26: analytics, sound, screenshot and share, shake and vibrate, pre-publish checks,
+// Analytics, sound, screenshot and share, shake and vibrate, pre-publish checks,
 // demo helpers, transform animators, Hide All UI, frame rate and multitouch.
 public class ServiceJobTests : GameTest
 {
