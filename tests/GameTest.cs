@@ -75,6 +75,12 @@ public abstract class GameTest : IDisposable
         get { return Path.Combine(SaveFolder, "SaveGame.json"); }
     }
 
+    // The save game as written to its file.
+    protected SaveGameData SavedFile
+    {
+        get { return JsonUtility.FromJson<SaveGameData>(File.ReadAllText(SavePath)); }
+    }
+
     protected bool Logged(string text)
     {
         return Log.Any(line => line.Contains(text));

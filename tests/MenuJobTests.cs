@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -7,11 +6,6 @@ using Xunit;
 // Death and respawn, game over, pause, options, shop, reward video.
 public class MenuJobTests : GameTest
 {
-    private SaveGameData SavedFile
-    {
-        get { return JsonUtility.FromJson<SaveGameData>(File.ReadAllText(SavePath)); }
-    }
-
     // Moves the next obstacle ahead into the runner's way.
     private void RunIntoAnObstacle()
     {

@@ -56,7 +56,7 @@ public class NavigationAndAdsTests : GameTest
 
         Assert.True(Logged("Application.OpenURL: " + StoreUrl));
         Assert.False(Save.UIRateGameOn);
-        Assert.False(SavedGame().UIRateGameOn);
+        Assert.False(SavedFile.UIRateGameOn);
         AssertScreens(MainMenu, Display);
     }
 
@@ -66,7 +66,7 @@ public class NavigationAndAdsTests : GameTest
         ShowRatePrompt();
 
         Do("click DontShowAgain", "click RateNo");
-        Assert.False(SavedGame().UIRateGameOn);
+        Assert.False(SavedFile.UIRateGameOn);
         Save.GamePlayCounter = 5;
         Do("click Play", "wait 3.2", "click Pause", "click PauseHome");
 
@@ -209,11 +209,6 @@ public class NavigationAndAdsTests : GameTest
         Do("click Pause", "click PauseHome");
         AssertScreens(RateGame, MainMenu, Display);
         Log.Clear();
-    }
-
-    private SaveGameData SavedGame()
-    {
-        return JsonUtility.FromJson<SaveGameData>(File.ReadAllText(SavePath));
     }
 
     private void AssertConfirm(UIConfirm.ConfirmType kind, string title)

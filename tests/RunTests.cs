@@ -175,7 +175,7 @@ public class RunTests : GameTest
         }
 
         Assert.True(player.OnFire);
-        Assert.Equal(9, JsonUtility.FromJson<SaveGameData>(File.ReadAllText(SavePath)).Coin);
+        Assert.Equal(9, SavedFile.Coin);
         Assert.True(Log.Count(l => l.StartsWith("InformationDisplayText")) >= 1);
         Assert.Equal(9, Log.Count(l => l.Contains("play Coin")));
     }
